@@ -5,12 +5,12 @@ public class DoorScript : MonoBehaviour
     public GameObject Button1;
     public GameObject Button2;
     public GameObject Button3;
-    private Transform starting;
+    private Vector3 starting;
 
     // Start is called before the first frame update
     void Start()
     {
-        starting = transform;
+        starting = transform.position;
     }
 
     // Update is called once per frame
@@ -22,12 +22,12 @@ public class DoorScript : MonoBehaviour
             && Button2.GetComponent<ButtonInteraction1>().active == true
             && Button3.GetComponent<ButtonInteraction1>().active == true)
         {
-            transform.position = starting.position+new Vector3(0,10,0);
+            transform.position = starting+new Vector3(0,10,0);
         }
         else
         {
-            if(transform.position != starting.position)
-                {transform.position = starting.position;}
+            if(transform.position != starting)
+                {transform.position = starting;}
         }
     }
 }

@@ -70,8 +70,8 @@ public class PlayerController : MonoBehaviour
             if (LastMovement == -Movement && Mathf.Abs(Movement.x) != 0.7f && Mathf.Abs(Movement.y) != 0.7f && Movement != Vector2.zero)
             {
                 PlayerSpeed = 0f;
-                LastMovement = Movement;
             }
+            LastMovement = Movement;
             // Eases toward target speed by 5% of the gap each frame.
             PlayerSpeed = Mathf.Lerp(PlayerSpeed, ActualSpeed, 0.05f);
             Controller.Move(move.normalized * (Time.deltaTime * PlayerSpeed) + PlayerVelocity * Time.deltaTime);
@@ -210,7 +210,7 @@ public class PlayerController : MonoBehaviour
             elapsedTime += Time.deltaTime;
             yield return null;
         }
-        this.transform.position += clamberHeight;
+        this.transform.position = currentPos + clamberHeight;
         ClamberFlag = false;
         ControllerDisabled = false;
         yield return new WaitForSeconds(.2f);

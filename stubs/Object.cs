@@ -23,8 +23,11 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
-        // Takes effect at the end of the frame.
-        public static void Destroy(Object o) => Engine.destroyQueue.Add(o);
+        // Takes effect at the end of the frame; null is let be.
+        public static void Destroy(Object o)
+        {
+            if (o != null) Engine.destroyQueue.Add(o);
+        }
 
         public static void DontDestroyOnLoad(Object o) =>
             (o is Component c ? c.gameObject : (GameObject)o).kept = true;

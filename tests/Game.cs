@@ -24,10 +24,32 @@ static class Game
     public static T Get<T>() where T : Component => Player.GetComponent<T>();
     public static Vector3 Position => Player.transform.position;
 
+    // Walks through the left blade's pickup.
+    public static void PickUpLeftBlade()
+    {
+        Put(0, 6);
+        Play("30 w");
+    }
+
+    // From (x, z), aims straight ahead, throws the right blade and lets it land.
+    public static void Throw(float x, float z)
+    {
+        Put(x, z);
+        Play("30 lmb");
+        Play("");
+        Play("30");
+    }
+
     // Puts the player on the floor at (x, z), facing +z.
     public static void Put(float x, float z)
     {
         Player.transform.position = new Vector3(x, 1, z);
         Play("5");
     }
+}
+
+static class Private
+{
+    public static object Get(object o, string field) =>
+        o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
 }
