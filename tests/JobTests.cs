@@ -200,11 +200,13 @@ public class JobTests
         Assert.Equal(0, Game.Position.x, 1);
         Assert.True(Game.Position.z > 19);
 
-        Game.Put(0, 10);
+        // Held 2 s or more, aimed at open space: the player goes to the knife's full 20-unit reach.
+        Game.Put(-15, 30);
+        Game.Play("10 look 54 0");
         Game.Play("130 rmb");
         Game.Play("");
         Game.Play("60");
-        Assert.True(Game.Position.z > 19);
+        Assert.Equal(5, Game.Position.x, 1);
         Assert.Equal("None", weapon.WeaponState);
     }
 
