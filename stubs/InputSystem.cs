@@ -44,7 +44,6 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public readonly string name;
         readonly string binding;
         CompositeSyntax composite;
         Vector2 value;
@@ -55,7 +54,6 @@ namespace UnityEngine.InputSystem
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
-            this.name = name;
             this.binding = binding;
         }
 

@@ -51,7 +51,7 @@ namespace UnityEngine
 
         // The enabled camera tagged MainCamera.
         public static Camera main => Engine.components.OfType<Camera>()
-            .FirstOrDefault(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera"));
+            .FirstOrDefault(c => c.enabled && !c.destroyed && c.gameObject.activeInHierarchy && c.gameObject.CompareTag("MainCamera"));
 
         // Pixels from the bottom left; z is the depth along the view, negative behind.
         public Vector3 WorldToScreenPoint(Vector3 point)

@@ -105,7 +105,6 @@ namespace UnityEngine
         // A template that is not in the scene: it gets no messages and no physics.
         public static GameObject Prefab(string name) => new GameObject(name, true);
 
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && !prefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
         public void SetActive(bool value) => activeSelf = value;
@@ -128,9 +127,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-        public bool CompareTag(string t) => gameObject.CompareTag(t);
     }
 
     public class Behaviour : Component
