@@ -38,9 +38,12 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = null;
-            Engine.Build(() => copy = Clone(original, null));
-            copy.transform.position = position;
-            copy.transform.rotation = rotation;
+            Engine.Build(() =>
+            {
+                copy = Clone(original, null);
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
+            });
             return copy;
         }
 
