@@ -20,8 +20,6 @@ public class PlayerControls
                 .With("Up", "<Keyboard>/w").With("Down", "<Keyboard>/s")
                 .With("Left", "<Keyboard>/a").With("Right", "<Keyboard>/d");
         }
-
-        internal InputAction[] All => new[] { Move, Look, Jump, Sprint, RightHandAttack, LeftHandAttack, Cancel, Pause };
     }
 
     public class WASDActions
@@ -35,15 +33,19 @@ public class PlayerControls
     public readonly PlayerActions Player = new PlayerActions();
     public readonly WASDActions WASD = new WASDActions();
 
+    InputAction[] All => new[]
+    {
+        Player.Move, Player.Look, Player.Jump, Player.Sprint, Player.RightHandAttack, Player.LeftHandAttack,
+        Player.Cancel, Player.Pause, WASD.W, WASD.A, WASD.S, WASD.D,
+    };
+
     public void Enable()
     {
-        foreach (var action in Player.All) action.Enable();
-        foreach (var action in new[] { WASD.W, WASD.A, WASD.S, WASD.D }) action.Enable();
+        foreach (var action in All) action.Enable();
     }
 
     public void Disable()
     {
-        foreach (var action in Player.All) action.Disable();
-        foreach (var action in new[] { WASD.W, WASD.A, WASD.S, WASD.D }) action.Disable();
+        foreach (var action in All) action.Disable();
     }
 }
