@@ -14,6 +14,7 @@ public class AudioManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(this);
@@ -31,6 +32,7 @@ public class AudioManager : MonoBehaviour
     }
 
     private void Start() {
+        if (instance != this) return;
         Play("Ambiance"); 
         Play("Cave");
     }

@@ -22,8 +22,8 @@ public class CameraLook : MonoBehaviour
     {
 
         Vector2 delta = inputManager.GetMouseDelta();
-        mouseLook.x += delta.x * verticalSpeed * Time.deltaTime;
-        mouseLook.y += delta.y * horizontalSpeed * Time.deltaTime;
+        mouseLook.x += delta.x * horizontalSpeed * Time.deltaTime;
+        mouseLook.y += delta.y * verticalSpeed * Time.deltaTime;
 
         // Pitch stays within ±85 degrees so the view cannot flip over; yaw is unbounded.
         mouseLook.y = Mathf.Clamp(mouseLook.y, -clampAngle, clampAngle);

@@ -3,12 +3,14 @@ using UnityEngine;
 public class HitDetection : MonoBehaviour
 {
     public GameObject Object;
+    public Vector3 Point;
     public float expForce;
     public float radius;
 
     private void OnCollisionEnter(Collision collision)
     {
         Object = collision.gameObject;
+        Point = collision.GetContact(0).point;
     }
 
     private void OnCollisionExit(Collision collision) {

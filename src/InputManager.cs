@@ -9,7 +9,7 @@ public class InputManager : MonoBehaviour
     private bool[] VerticalState, HorizontalState;
     private int VertLastPressed, HorizLastPressed;
 
-    private bool contextHeld = false; 
+    private bool contextHeld = false, leftContextHeld = false; 
 
     public static InputManager Instance{ get { return _instance; } }
 
@@ -47,7 +47,9 @@ public class InputManager : MonoBehaviour
     {
         playerControls.Disable();
         playerControls.Player.RightHandAttack.performed -= RightHand;
+        playerControls.Player.RightHandAttack.canceled -= RightHand; 
         playerControls.Player.LeftHandAttack.performed -= LeftHand; 
+        playerControls.Player.LeftHandAttack.canceled -= LeftHand; 
     }
 
 
@@ -78,8 +80,7 @@ public class InputManager : MonoBehaviour
 
 
     private void RightHand(InputAction.CallbackContext context) {
-        // Both hands write the same flag, so RightHandHeld and LeftHandHeld report whichever hand
-        // changed last.
+        // Each hand keeps its own held flag.
         contextHeld = context.performed; 
     }
 
@@ -93,7 +94,7 @@ public class InputManager : MonoBehaviour
     }
     
     private void LeftHand(InputAction.CallbackContext context) {
-        contextHeld = context.performed; 
+        leftContextHeld = context.performed; 
     }
 
     public bool LeftHandPressed() {
@@ -101,7 +102,7 @@ public class InputManager : MonoBehaviour
     }
 
     public bool LeftHandHeld() {
-        return contextHeld; 
+        return leftContextHeld; 
     }
 
     // function to get the look axis from the new input system

@@ -41,12 +41,16 @@ public class WeaponController : MonoBehaviour
 
     private const float MaxTravelDistance = 20;
     /// <summary>
-    /// This flag is shared by both blades, and every throw, return and teleport path clears it.
+    /// These four and KnifeTTL are the right blade's; the left blade keeps its own, prefixed Left,
+    /// so both blades can be out at once.
     /// </summary>
     private bool MaxTravelDistanceReached;
     private float TimeAtMaxDistanceDelta;
     private Vector3 ThrownMax;
     private Vector3 Trajectory;
+    private bool LeftMaxTravelDistanceReached;
+    private float LeftTimeAtMaxDistanceDelta, LeftKnifeTTL;
+    private Vector3 LeftThrownMax, LeftTrajectory;
     private bool RightThrowable = true;
     public bool LeftThrowable = true;
 
@@ -302,8 +306,8 @@ public class WeaponController : MonoBehaviour
             {
                 WeaponState = NONE;
                 ThrownRightKnife.GetComponent<Rigidbody>().velocity = Vector3.zero;
-                // The knife is placed at the last aim raycast hit, not where its collider touched.
-                ThrownRightKnife.transform.position = rightRay.point;
+                // The knife is placed where its collider touched.
+                ThrownRightKnife.transform.position = ThrownRightKnife.GetComponent<HitDetection>().Point;
                 bladeMarker.DisplayRightWaypoint(ThrownRightKnife.transform);
             }
 
@@ -318,14 +322,17 @@ public class WeaponController : MonoBehaviour
             if (LeftHandThrown)
             {
                 // A squared distance of 3.0 means the knife is within about 1.73 units of
-                // ThrownMax.
-                if ((ThrownLeftKnife.transform.position - ThrownMax).sqrMagnitude <= 3.0f)
+                // LeftThrownMax.
+                if ((ThrownLeftKnife.transform.position - LeftThrownMax).sqrMagnitude <= 3.0f)
                 {
-                    StartCoroutine(Teleport(ThrownMax));
+                    StartCoroutine(Teleport(LeftThrownMax));
                 }
-                StartCoroutine(Teleport(ThrownLeftKnife.transform.position));
+                else
+                {
+                    StartCoroutine(Teleport(ThrownLeftKnife.transform.position));
+                }
                 LeftHandThrown = false;
-                MaxTravelDistanceReached = false;
+                LeftMaxTravelDistanceReached = false;
                 Destroy(ThrownLeftKnife);
             }
             else
@@ -413,8 +420,8 @@ public class WeaponController : MonoBehaviour
                     LeftKnifeVisual.transform.localScale = Vector3.zero;
                     // Destroy only takes effect after the current frame, so the marker's position
                     // can still be read here after being destroyed above.
-                    ThrownMax = TrajectoryMarker.transform.position;
-                    Trajectory = cameraTransform.forward;
+                    LeftThrownMax = TrajectoryMarker.transform.position;
+                    LeftTrajectory = cameraTransform.forward;
                     ThrownLeftKnife = Instantiate(LeftKnife, LeftSpawn.transform.position, cameraTransform.rotation);
                     LeftHandThrown = true;
                 }
@@ -437,17 +444,17 @@ public class WeaponController : MonoBehaviour
         {
             // After 0.18 s of flight the knife is snapped to its aimed point, even if it has not
             // yet come within range of it.
-            if (KnifeTTL > 0.18f && !MaxTravelDistanceReached)
+            if (LeftKnifeTTL > 0.18f && !LeftMaxTravelDistanceReached)
             {
                 ThrownLeftKnife.GetComponent<Rigidbody>().velocity = Vector3.zero;
-                ThrownLeftKnife.transform.position = ThrownMax;
-                MaxTravelDistanceReached = true;
+                ThrownLeftKnife.transform.position = LeftThrownMax;
+                LeftMaxTravelDistanceReached = true;
                 return;
             }
-            KnifeTTL += Time.deltaTime;
-            if (!MaxTravelDistanceReached)
+            LeftKnifeTTL += Time.deltaTime;
+            if (!LeftMaxTravelDistanceReached)
             {
-                ThrownLeftKnife.GetComponent<Rigidbody>().AddForce(Trajectory * 5, ForceMode.VelocityChange);
+                ThrownLeftKnife.GetComponent<Rigidbody>().AddForce(LeftTrajectory * 5, ForceMode.VelocityChange);
             }
             else
             {
@@ -455,34 +462,35 @@ public class WeaponController : MonoBehaviour
                 // KnifeBounce, so the time the throw was held still counts while the knife flies.
                 if (LeftHandHeldTime >= MaxHoldTime)
                 {
-                    ThrownLeftKnife.GetComponent<Rigidbody>().AddForce(Trajectory * 10f, ForceMode.VelocityChange);
+                    ThrownLeftKnife.GetComponent<Rigidbody>().AddForce(LeftTrajectory * 10f, ForceMode.VelocityChange);
                     WeaponState = LEFTRETURN;
-                    StartCoroutine(Teleport(ThrownMax));
+                    StartCoroutine(Teleport(LeftThrownMax));
                     LeftHandThrown = false;
-                    MaxTravelDistanceReached = false;
+                    LeftMaxTravelDistanceReached = false;
                     Destroy(ThrownLeftKnife);
                     return;
                 }
                 ThrownLeftKnife.GetComponent<Rigidbody>().velocity = Vector3.zero;
 
                 // The knife hovers at its aimed point for 0.4 s before it flies back.
-                if (TimeAtMaxDistanceDelta >= 0.4f)
+                if (LeftTimeAtMaxDistanceDelta >= 0.4f)
                 {
                     WeaponState = LEFTRETURN;
                     KnifeBounce(LeftKnife);
                 }
                 else
                 {
-                    TimeAtMaxDistanceDelta += Time.deltaTime;
+                    LeftTimeAtMaxDistanceDelta += Time.deltaTime;
                 }
             }
 
-            // A squared distance of 2.0 means the knife is within about 1.41 units of ThrownMax.
-            if ((ThrownLeftKnife.transform.position - ThrownMax).sqrMagnitude <= 2.0f && !MaxTravelDistanceReached)
+            // A squared distance of 2.0 means the knife is within about 1.41 units of
+            // LeftThrownMax.
+            if ((ThrownLeftKnife.transform.position - LeftThrownMax).sqrMagnitude <= 2.0f && !LeftMaxTravelDistanceReached)
             {
                 ThrownLeftKnife.GetComponent<Rigidbody>().velocity = Vector3.zero;
-                ThrownLeftKnife.transform.position = ThrownMax;
-                MaxTravelDistanceReached = true;
+                ThrownLeftKnife.transform.position = LeftThrownMax;
+                LeftMaxTravelDistanceReached = true;
                 return;
             }
 
@@ -492,7 +500,7 @@ public class WeaponController : MonoBehaviour
             if (ThrownLeftKnife.GetComponent<HitDetection>().Object.GetComponent<Rigidbody>() != null || ThrownLeftKnife.GetComponent<HitDetection>().Object.tag == "Knife Bounce")
             {
                 ThrownLeftKnife.GetComponent<Rigidbody>().velocity = Vector3.zero;
-                MaxTravelDistanceReached = true;
+                LeftMaxTravelDistanceReached = true;
 
 
 
@@ -503,18 +511,18 @@ public class WeaponController : MonoBehaviour
                 // stuck.
                 if (LeftHandHeldTime >= MaxHoldTime)
                 {
-                    ThrownLeftKnife.GetComponent<Rigidbody>().AddForce(Trajectory * 10f, ForceMode.VelocityChange);
+                    ThrownLeftKnife.GetComponent<Rigidbody>().AddForce(LeftTrajectory * 10f, ForceMode.VelocityChange);
                     WeaponState = LEFTRETURN;
-                    StartCoroutine(Teleport(ThrownMax));
+                    StartCoroutine(Teleport(LeftThrownMax));
                     LeftHandThrown = false;
-                    MaxTravelDistanceReached = false;
+                    LeftMaxTravelDistanceReached = false;
                     Destroy(ThrownLeftKnife);
                     return;
                 }
                 WeaponState = NONE;
                 ThrownLeftKnife.GetComponent<Rigidbody>().velocity = Vector3.zero;
-                // The knife is placed at the last aim raycast hit, not where its collider touched.
-                ThrownLeftKnife.transform.position = leftRay.point;
+                // The knife is placed where its collider touched.
+                ThrownLeftKnife.transform.position = ThrownLeftKnife.GetComponent<HitDetection>().Point;
                 ThrownLeftKnife.GetComponent<Rigidbody>().Sleep();
                 bladeMarker.DisplayLeftWaypoint(ThrownLeftKnife.transform);
             }
@@ -525,10 +533,10 @@ public class WeaponController : MonoBehaviour
     IEnumerator Teleport(Vector3 knifePosition)
     {
         FindObjectOfType<AudioManager>().Play("KnifeTeleport");
-        TimeAtMaxDistanceDelta = 0f;
-        MaxTravelDistanceReached = false;
+        LeftTimeAtMaxDistanceDelta = 0f;
+        LeftMaxTravelDistanceReached = false;
         LeftHandHeldTime = 0;
-        KnifeTTL = 0;
+        LeftKnifeTTL = 0;
         float elapsedTime = 0;
         float waitTime = 0.2f;
         // The player is first lifted 5.5 units, then moved to the target over 0.2 s.
@@ -560,22 +568,24 @@ public class WeaponController : MonoBehaviour
     private void KnifeBounce(GameObject Knife)
     {
         FindObjectOfType<AudioManager>().Play("KnifeReturn");
-        TimeAtMaxDistanceDelta = 0;
-        KnifeTTL = 0;
         // The blade is identified by its prefab's tag. A knife with neither tag only gets the
-        // sound and the timer resets.
+        // sound.
         if (Knife.CompareTag("Left Blade"))
         {
             LeftHandHeldTime = 0;
+            LeftTimeAtMaxDistanceDelta = 0;
+            LeftKnifeTTL = 0;
 
             StartCoroutine(LeftKnifeReturn());
             LeftHandThrown = false;
-            MaxTravelDistanceReached = false;
+            LeftMaxTravelDistanceReached = false;
 
         }
         else if (Knife.CompareTag("Right Blade"))
         {
             RightHandHeldTime = 0;
+            TimeAtMaxDistanceDelta = 0;
+            KnifeTTL = 0;
 
             StartCoroutine(RightKnifeReturn());
             RightHandThrown = false;
@@ -637,8 +647,8 @@ public class WeaponController : MonoBehaviour
         ThrownLeftKnife.transform.position = LeftSpawn.position;
         Destroy(ThrownLeftKnife);
         LeftHandThrown = false;
-        MaxTravelDistanceReached = false;
-        TimeAtMaxDistanceDelta = 0;
+        LeftMaxTravelDistanceReached = false;
+        LeftTimeAtMaxDistanceDelta = 0;
         WeaponState = NONE;
         LeftKnifeVisual.transform.localScale = new Vector3(0.025f, 0.075f, 0.375f);
         bladeMarker.RemoveLeftWaypoint();

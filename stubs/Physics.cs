@@ -16,11 +16,19 @@ namespace UnityEngine
         public Collider collider;
     }
 
+    public struct ContactPoint
+    {
+        public Vector3 point;
+    }
+
+    // One contact: the point of the other collider nearest this one's center.
     public class Collision
     {
         public readonly Collider collider;
-        public Collision(Collider collider) { this.collider = collider; }
+        readonly Vector3 point;
+        public Collision(Collider collider, Vector3 point) { this.collider = collider; this.point = point; }
         public GameObject gameObject => collider.gameObject;
+        public ContactPoint GetContact(int index) => new ContactPoint { point = point };
     }
 
     // A box of half size h about c, or a sphere of radius r (r < 0 for a box).
@@ -34,12 +42,12 @@ namespace UnityEngine
 
         static float Axis(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
-        public float Distance(Vector3 p)
-        {
-            if (r >= 0) return MathF.Max(0, (p - c).magnitude - r);
-            var q = new Vector3(Mathf.Clamp(p.x, c.x - h.x, c.x + h.x), Mathf.Clamp(p.y, c.y - h.y, c.y + h.y), Mathf.Clamp(p.z, c.z - h.z, c.z + h.z));
-            return (p - q).magnitude;
-        }
+        // The point of the shape nearest p.
+        public Vector3 Closest(Vector3 p) =>
+            r >= 0 ? ((p - c).magnitude <= r ? p : c + (p - c).normalized * r)
+            : new Vector3(Mathf.Clamp(p.x, c.x - h.x, c.x + h.x), Mathf.Clamp(p.y, c.y - h.y, c.y + h.y), Mathf.Clamp(p.z, c.z - h.z, c.z + h.z));
+
+        public float Distance(Vector3 p) => (p - Closest(p)).magnitude;
 
         // Touching counts as overlapping.
         public bool Overlaps(Shape o) =>
@@ -196,8 +204,8 @@ namespace UnityEngine
             else if (a.GetComponent<Rigidbody>() != null || b.GetComponent<Rigidbody>() != null)
             {
                 var message = enter ? "OnCollisionEnter" : "OnCollisionExit";
-                Tell(a, message, new Collision(b));
-                Tell(b, message, new Collision(a));
+                Tell(a, message, new Collision(b, b.shape.Closest(a.shape.c)));
+                Tell(b, message, new Collision(a, a.shape.Closest(b.shape.c)));
             }
         }
 

@@ -153,11 +153,19 @@ public class JobTests
         Assert.NotEqual(Vector3.zero, weapon.RightKnifeVisual.transform.localScale);
 
         Game.Play("30 lmb");
+        // Tapping the other button leaves the aim held.
+        Game.Play("lmb rmb");
+        Game.Play("lmb");
+        Assert.Equal("Right Aim", weapon.WeaponState);
         Game.Play("lmb q");
         Assert.Equal("None", weapon.WeaponState);
         Game.Play("");
         Assert.Equal("None", weapon.WeaponState);
         Assert.False((GameObject)Private.Get(weapon, "ThrownRightKnife"));
+
+        // The aim's ray ends 0.1 short of the door, and the knife sticks where it touches it.
+        Game.Throw(0, -0.1f);
+        Assert.Equal(20, ((GameObject)Private.Get(weapon, "ThrownRightKnife")).transform.position.z, 2);
     }
 
     [Fact]
@@ -195,10 +203,32 @@ public class JobTests
         Game.Play("");
         Game.Play("30");
         Game.Play("rmb");
+        Assert.Equal(6.5f, Game.Position.y, 2);
         Game.Play("30");
         Assert.Contains("[sound] KnifeTeleport", Game.Output.ToString());
         Assert.Equal(0, Game.Position.x, 1);
         Assert.True(Game.Position.z > 19);
+
+        // Out of the aim's reach, the knife sticks where it touches the door.
+        Game.Put(0, -0.1f);
+        Game.Play("30 rmb");
+        Game.Play("");
+        Game.Play("30");
+        Assert.Equal(20, ((GameObject)Private.Get(weapon, "ThrownLeftKnife")).transform.position.z, 2);
+        Game.Play("q");
+        Game.Play("20");
+
+        // Thrown while the right knife hovers, the left one flies straight to its own aimed point.
+        Game.Put(-15, 30);
+        Game.Play("30 lmb");
+        Game.Play("");
+        Game.Play("look 30 0");
+        Game.Play("20 rmb");
+        Game.Play("");
+        Game.Play("12");
+        Assert.InRange(((GameObject)Private.Get(weapon, "ThrownLeftKnife")).transform.position.z, 49, 50);
+        Game.Play("look -30 0");
+        Game.Play("60");
 
         // Held 2 s or more, aimed at open space: the player goes to the knife's full 20-unit reach.
         Game.Put(-15, 30);
