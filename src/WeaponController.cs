@@ -86,7 +86,7 @@ public class WeaponController : MonoBehaviour
         // This scale is the visible size of the held blade. A zero scale hides it while it is
         // thrown.
         RightKnifeVisual.transform.localScale = new Vector3(0.025f, 0.075f, 0.375f);
-        WeaponState = "None";
+        WeaponState = NONE;
     }
 
     void Update()
