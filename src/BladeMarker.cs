@@ -30,29 +30,29 @@ public class BladeMarker : MonoBehaviour
 
     public void DisplayQuestWaypoint(Transform Quest)
     {
-        Vector2 auxRot;
-        auxRot = Camera.main.WorldToScreenPoint(Quest.position);
+        Vector2 screenPosition;
+        screenPosition = Camera.main.WorldToScreenPoint(Quest.position);
         // A negative dot means the target is behind this object; projections behind the camera are
         // mirrored, so the marker goes to the opposite edge.
         if (Vector3.Dot((Quest.position - transform.position), transform.forward) < 0)
         {
-            if (auxRot.x < (Screen.width / 2))
+            if (screenPosition.x < (Screen.width / 2))
             {
-                auxRot.x = ScreenMaxX;
+                screenPosition.x = ScreenMaxX;
             }
             else
             {
-                auxRot.x = ScreenMinX;
+                screenPosition.x = ScreenMinX;
             }
             // Vertically centred: on a 1080 px screen with a 5 px margin, y = 1075 / 2 = 537.5.
-            auxRot.y = ScreenMaxY / 2;
+            screenPosition.y = ScreenMaxY / 2;
         }
-        auxRot.x = Mathf.Clamp(auxRot.x, ScreenMinX, ScreenMaxX);
-        auxRot.y = Mathf.Clamp(auxRot.y, ScreenMinY, ScreenMaxY);
+        screenPosition.x = Mathf.Clamp(screenPosition.x, ScreenMinX, ScreenMaxX);
+        screenPosition.y = Mathf.Clamp(screenPosition.y, ScreenMinY, ScreenMaxY);
 
         // Offset is added after clamping, so by default the marker can sit up to 20 px past the
         // margin.
-        QuestWaypoint.transform.position = auxRot + Offset;
+        QuestWaypoint.transform.position = screenPosition + Offset;
     }
 
     /// <summary>
@@ -62,47 +62,47 @@ public class BladeMarker : MonoBehaviour
     public void DisplayRightWaypoint(Transform _RightBlade)
     {
         RightWaypoint.enabled = true;
-        Vector2 auxRot;
-        auxRot = Camera.main.WorldToScreenPoint(_RightBlade.position);
+        Vector2 screenPosition;
+        screenPosition = Camera.main.WorldToScreenPoint(_RightBlade.position);
         if (Vector3.Dot((_RightBlade.position - transform.position), transform.forward) < 0)
         {
-            if (auxRot.x < (Screen.width / 2))
+            if (screenPosition.x < (Screen.width / 2))
             {
-                auxRot.x = ScreenMaxX;
+                screenPosition.x = ScreenMaxX;
             }
             else
             {
-                auxRot.x = ScreenMinX;
+                screenPosition.x = ScreenMinX;
             }
-            auxRot.y = ScreenMaxY / 2;
+            screenPosition.y = ScreenMaxY / 2;
         }
-        auxRot.x = Mathf.Clamp(auxRot.x, ScreenMinX, ScreenMaxX);
-        auxRot.y = Mathf.Clamp(auxRot.y, ScreenMinY, ScreenMaxY);
+        screenPosition.x = Mathf.Clamp(screenPosition.x, ScreenMinX, ScreenMaxX);
+        screenPosition.y = Mathf.Clamp(screenPosition.y, ScreenMinY, ScreenMaxY);
 
-        RightWaypoint.transform.position = auxRot + Offset;
+        RightWaypoint.transform.position = screenPosition + Offset;
     }
 
     public void DisplayLeftWaypoint(Transform _LeftBlade)
     {
         LeftWaypoint.enabled = true;
-        Vector2 auxRot;
-        auxRot = Camera.main.WorldToScreenPoint(_LeftBlade.position);
+        Vector2 screenPosition;
+        screenPosition = Camera.main.WorldToScreenPoint(_LeftBlade.position);
         if (Vector3.Dot((_LeftBlade.position - transform.position), transform.forward) < 0)
         {
-            if (auxRot.x < (Screen.width / 2))
+            if (screenPosition.x < (Screen.width / 2))
             {
-                auxRot.x = ScreenMaxX;
+                screenPosition.x = ScreenMaxX;
             }
             else
             {
-                auxRot.x = ScreenMinX;
+                screenPosition.x = ScreenMinX;
             }
-            auxRot.y = ScreenMaxY / 2;
+            screenPosition.y = ScreenMaxY / 2;
         }
-        auxRot.x = Mathf.Clamp(auxRot.x, ScreenMinX, ScreenMaxX);
-        auxRot.y = Mathf.Clamp(auxRot.y, ScreenMinY, ScreenMaxY);
+        screenPosition.x = Mathf.Clamp(screenPosition.x, ScreenMinX, ScreenMaxX);
+        screenPosition.y = Mathf.Clamp(screenPosition.y, ScreenMinY, ScreenMaxY);
 
-        LeftWaypoint.transform.position = auxRot + Offset;
+        LeftWaypoint.transform.position = screenPosition + Offset;
     }
 
     public void RemoveRightWaypoint()
