@@ -9,7 +9,7 @@ public class InputManager : MonoBehaviour
     private bool[] VerticalState, HorizontalState;
     private int VertLastPressed, HorizLastPressed;
 
-    private bool contextHeld = false, leftContextHeld = false; 
+    private bool rightContextHeld = false, leftContextHeld = false; 
 
     public static InputManager Instance{ get { return _instance; } }
 
@@ -27,7 +27,7 @@ public class InputManager : MonoBehaviour
         // -99 means no key of that pair is tracked.
         VertLastPressed = -99;
         HorizLastPressed = -99; 
-        contextHeld = false; 
+        rightContextHeld = false; 
 
         Cursor.visible = false;
         Cursor.lockState = CursorLockMode.Locked;
@@ -81,7 +81,7 @@ public class InputManager : MonoBehaviour
 
     private void RightHand(InputAction.CallbackContext context) {
         // Each hand keeps its own held flag.
-        contextHeld = context.performed; 
+        rightContextHeld = context.performed; 
     }
 
     public bool RightHandPressed() {
@@ -90,7 +90,7 @@ public class InputManager : MonoBehaviour
     }
 
     public bool RightHandHeld() {
-        return contextHeld; 
+        return rightContextHeld; 
     }
     
     private void LeftHand(InputAction.CallbackContext context) {
