@@ -56,14 +56,14 @@ public class InputManager : MonoBehaviour
     public Vector2 GetPlayerMovement()
     {
         // Index 0 is W or A and index 1 is S or D; ParseMovement relies on this order.
-        bool[] UpInput = new bool[2] {playerControls.WASD.W.IsPressed(),playerControls.WASD.S.IsPressed()};
+        bool[] VerticalInput = new bool[2] {playerControls.WASD.W.IsPressed(),playerControls.WASD.S.IsPressed()};
         bool[] HorizontalInput = new bool[2] { playerControls.WASD.A.IsPressed(), playerControls.WASD.D.IsPressed() };
 
         Vector2 movement = playerControls.Player.Move.ReadValue<Vector2>();
 
         // Tracks the most recently pressed key of each pair, so holding both W and S moves toward
         // the later one instead of cancelling out.
-        GetLatestButton(ref VertLastPressed, ref VerticalState, UpInput, playerControls.Player.Move.ReadValue<Vector2>().y);
+        GetLatestButton(ref VertLastPressed, ref VerticalState, VerticalInput, playerControls.Player.Move.ReadValue<Vector2>().y);
         GetLatestButton(ref HorizLastPressed, ref HorizontalState, HorizontalInput, playerControls.Player.Move.ReadValue<Vector2>().x);
 
         // With no tracked key, the raw Move value is returned unchanged.
