@@ -35,8 +35,8 @@ public class PlayerController : MonoBehaviour
         inputManager = InputManager.Instance;
         cameraTransform = Camera.main.transform;
         LastMovement = Vector2.zero;
-        InitialAirMovement = Vector3.zero;
-        SavedAirDirection = AirDirection = Vector2.zero;
+        InitialAirMovement = Vector2.zero;
+        SavedAirDirection = AirDirection = Vector3.zero;
         PlayerSpeed = 0;
         LastGrounded = Grounded;
     }
